@@ -1,0 +1,10 @@
+namespace Win11PrivacyFix.View
+{
+    public partial class MainWindow
+    {
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
