@@ -94,11 +94,11 @@ namespace Win11PrivacyFix.Model
 
             set
             {
-                // Picking the choice already held does nothing; the constructor seeds
-                // _selectedItem so the first binding write is ignored.
+                // Picking the state the action holds now does nothing, so the first binding write
+                // is ignored too.
                 if (_selectedItem != null)
                 {
-                    if (_selectedItem.state == value.state)
+                    if (SelectedItem.state == value.state)
                     {
                         return;
                     }
@@ -360,8 +360,8 @@ namespace Win11PrivacyFix.Model
 
             if (ao.Feature == WPAntiSpy.Feature.USERTILE)
             {
-                StateItems.Add(new CustomCheckBoxItem(ActionObject.States.Centered));
                 StateItems.Add(new CustomCheckBoxItem(ActionObject.States.Left));
+                StateItems.Add(new CustomCheckBoxItem(ActionObject.States.Centered));
             }
             else if (ao.Category == ActionObject.CategoryType.App)
             {
