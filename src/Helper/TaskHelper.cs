@@ -43,9 +43,10 @@ namespace Win11PrivacyFix.Helper
         /// <returns></returns>
         public static Status registerTask()
         {
+            TaskService ts = null;
             try
             {
-                TaskService ts = new TaskService();
+                ts = new TaskService();
                 string appName = AbstractApplication.AppInformation.AppName.ToLower();
                 // Searches every task in the library case-insensitively, so a same-named task in
                 // any folder stops a new registration.
@@ -68,7 +69,6 @@ namespace Win11PrivacyFix.Helper
                 td.Actions.Add(new ExecAction(AbCommons.Helper.ApplicationPathHelper.GetApplicationPath() + "\\" + appName + ".exe", "/check", AbCommons.Helper.ApplicationPathHelper.GetApplicationPath()));
 
                 ts.RootFolder.RegisterTaskDefinition(getTaskName(), td);
-                ts.Dispose();
                 return TaskHelper.Status.taskadded;
             }
             catch (Exception e)
@@ -76,6 +76,10 @@ namespace Win11PrivacyFix.Helper
                 // Any scheduler failure is logged and reported as error instead of thrown.
                 AbstractApplication.Log.Error("Couldnt register task:", e);
                 return TaskHelper.Status.error;
+            }
+            finally
+            {
+                ts?.Dispose();
             }
         }
 
@@ -85,9 +89,10 @@ namespace Win11PrivacyFix.Helper
         /// <returns></returns>
         public static Status unregisterTask()
         {
+            TaskService ts = null;
             try
             {
-                TaskService ts = new TaskService();
+                ts = new TaskService();
                 string appName = AbstractApplication.AppInformation.AppName.ToLower();
                 foreach (Task t in ts.AllTasks)
                 {
@@ -105,6 +110,10 @@ namespace Win11PrivacyFix.Helper
             {
                 AbstractApplication.Log.Error("Couldnt unregister task:", e);
                 return TaskHelper.Status.error;
+            }
+            finally
+            {
+                ts?.Dispose();
             }
         }
     }

@@ -26,8 +26,8 @@ namespace Win11PrivacyFix.ViewModel.Commands
         /// <param name="parameter">not used</param>
         public void Execute(object parameter)
         {
-            // Goes through the normal WPF shutdown and ends the process with exit code 1.
-            Application.Current.Shutdown(1);
+            // Goes through the normal WPF shutdown and ends the process with exit code 0.
+            Application.Current.Shutdown();
         }
 
         /// <summary>

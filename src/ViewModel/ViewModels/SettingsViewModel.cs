@@ -51,7 +51,6 @@ namespace Win11PrivacyFix.ViewModel.ViewModels
             get { return _backgroundWatcher; }
             set
             {
-                _backgroundWatcher = value;
                 // Runs on every assignment, even if the value is unchanged: true registers the
                 // background scheduled task and false unregisters it.
                 if (value == true)
