@@ -217,7 +217,7 @@ namespace Win11PrivacyFix.ViewModel.ViewModels
                 antispy = new WPAntiSpy();
                 // The category list is built on the UI dispatcher because Categories is a bound
                 // ObservableCollection.
-                antispy.InitializationDone += (senderx, ex) =>
+                antispy.InitializationDone += (sender, args) =>
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
@@ -335,8 +335,7 @@ namespace Win11PrivacyFix.ViewModel.ViewModels
             }
             // For example, 12 of 16 gives 75 and 2 of 3 gives 66.67, which rounds to 67. If
             // nothing is counted, the result is NaN and its int conversion is unspecified.
-            double f = Math.Round(100.0 / totalActions * handeldActions);
-            ProgressBarPercent = (int)f;
+            ProgressBarPercent = (int)Math.Round(100.0 / totalActions * handeldActions);
         }
 
         #region Settings
@@ -412,7 +411,7 @@ namespace Win11PrivacyFix.ViewModel.ViewModels
 
         private void ProcessOneClickOption(int option)
         {
-            System.Collections.Generic.List<WPAntiSpy.Feature> selectedFeatures = null;
+            List<WPAntiSpy.Feature> selectedFeatures = null;
             // 1 is the strict preset, 2 the recommended one and 3 the Windows default; any other
             // value also falls back to the Windows default.
             switch (option)
