@@ -19,9 +19,8 @@ namespace Win11PrivacyFix.View.Converter
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Expects a non-null bool; the unboxing cast throws otherwise.
-            bool x = (bool) value;
             // ReSharper disable once PossibleNullReferenceException
-            if (x)
+            if ((bool) value)
                 return (Brush) Application.Current.FindResource("BlueBrush");
             else
                 return Brushes.Transparent;
